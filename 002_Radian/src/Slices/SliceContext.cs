@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
 
 namespace Radian.Slices
 {
@@ -35,9 +37,24 @@ namespace Radian.Slices
             return "Context";
         }
 
+        /// <summary>
+        /// A read-only list of the shortcuts, each title with its keys.
+        /// </summary>
         public override UIElement GetOptions()
         {
-            throw new NotImplementedException();
+            StackPanel panel = new StackPanel { Margin = new Thickness(8) };
+            foreach (var context in m_ContextContents)
+            {
+                foreach (var shortcut in context.Content)
+                {
+                    panel.Children.Add(new TextBlock
+                    {
+                        Text = shortcut.Title + ": " + shortcut.Key,
+                        Foreground = Brushes.White
+                    });
+                }
+            }
+            return panel;
         }
 
         #region Prepare
