@@ -98,6 +98,7 @@ namespace Radian
                 m_Start = position;
                 m_Window.Left = position.X - m_Window.Width / 2;
                 m_Window.Top = position.Y - m_Window.Height / 2;
+                m_Window.Topmost = true;
                 m_Window.LoadingCircleCanvas.Visibility = Visibility.Visible;
             }
             else if (m_Ticks <= c_FillTicks &&
@@ -133,8 +134,15 @@ namespace Radian
             m_Window.arc.IsLargeArc = angle > Math.PI;
         }
 
+        /// <summary>
+        /// Hides the circle; a window raised over the others for it goes back to its place.
+        /// </summary>
         private void Reset()
         {
+            if (m_Ticks != 0)
+            {
+                m_Window.Topmost = m_Window.DesignMode;
+            }
             m_Ticks = 0;
             SetArc(0);
             m_Window.LoadingCircleCanvas.Visibility = Visibility.Hidden;
