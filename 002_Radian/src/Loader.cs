@@ -89,7 +89,10 @@ namespace Radian
 
             if (!held)
             {
-                Reset();
+                if (m_Ticks != 0)
+                {
+                    Reset();
+                }
                 return;
             }
 
