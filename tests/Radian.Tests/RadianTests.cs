@@ -111,6 +111,24 @@ namespace Radian.Tests
         }
 
         [Fact]
+        public void SerialWrittenIntoTheFileCountsOnlyWhenTheServerAcceptsIt()
+        {
+            var server = new LicenseServerStub(0);
+            try
+            {
+                Verifier verifier = NewVerifier("http://127.0.0.1:" + server.Port + "/", 45);
+                File.AppendAllLines(Path.Combine(m_Folder, "Radian.lic"), new[] { "ABCD-1234" });
+
+                Assert.False(verifier.IsSerialSet());
+                Assert.False(verifier.CachedVerify());
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void NoAnswerFromTheServerIsARefusal()
         {
             Verifier verifier = NewVerifier("http://127.0.0.1:1/", 45);

@@ -22,6 +22,7 @@ namespace Radian.License
         private readonly string m_File;
         private readonly string m_Server;
         private bool? m_Verified;
+        private bool? m_SerialAccepted;
         #endregion
 
         #region Properties
@@ -65,9 +66,17 @@ namespace Radian.License
             return m_Verified.Value;
         }
 
+        /// <summary>
+        /// Whether the licence server accepts the stored serial, asked once and kept.
+        /// </summary>
         public bool IsSerialSet()
         {
-            return !string.IsNullOrEmpty(ReadLine(1));
+            if (m_SerialAccepted == null)
+            {
+                string serial = ReadLine(1);
+                m_SerialAccepted = !string.IsNullOrEmpty(serial) && Ask(serial);
+            }
+            return m_SerialAccepted.Value;
         }
 
         /// <summary>
@@ -108,6 +117,7 @@ namespace Radian.License
             }
 
             Write(ReadLine(0), serial);
+            m_SerialAccepted = true;
             m_Verified = null;
             return true;
         }
