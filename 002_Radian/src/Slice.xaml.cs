@@ -168,6 +168,16 @@ namespace Radian
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)
 		{
 			SliceList.SetActiveLogic(Convert.ToInt32((string)Tag), m_Logic);
+
+			// The ring is turned by Angle; turn its pictures and text back, so they stay upright on every side
+			foreach (UIElement upright in m_Grids.Select(grid => grid.Children[2]).Concat(new UIElement[] { optionsBar }))
+			{
+				upright.RenderTransformOrigin = new Point(0.5, 0.5);
+				upright.RenderTransform = new RotateTransform(-Angle);
+			}
+
+			// The editor's popup takes on the turn of its tile as a layout transform
+			((FrameworkElement)popupWidgetEdit.Child).LayoutTransform = new RotateTransform(-Angle);
 		}
 		#endregion
 

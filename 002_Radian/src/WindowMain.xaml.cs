@@ -388,6 +388,7 @@ namespace Radian
             else
             {
                 HideWindow();
+                tipPanel.Visibility = Visibility.Hidden;
 
                 m_Loader.RaiseEvents = true;
 
