@@ -96,7 +96,7 @@ namespace Garledor.WPF.Controls
 
         /// <summary>
         /// Degree must be set before Position, because Position is derived from it. Before the
-        /// template is applied Position is left unchanged.
+        /// panel is laid out, Position is set once the panel has its size.
         /// </summary>
         protected virtual void OnHColorChanged(Color oldValue, Color newValue)
         {
@@ -166,6 +166,7 @@ namespace Garledor.WPF.Controls
             colorPanel.MouseLeftButtonUp += OnColorPanelMouseLeftButtonUp;
             colorPanel.MouseLeftButtonDown += OnColorPanelMouseLeftButtonDown;
             colorPanel.MouseMove += OnColorPanelMouseMove;
+            colorPanel.SizeChanged += OnColorPanelSizeChanged;
 
             SetBackground();
 
@@ -196,6 +197,12 @@ namespace Garledor.WPF.Controls
             // Releases the capture taken on button down. The final position is applied first so
             // the last point of the drag is kept.
             Mouse.Capture(null);
+        }
+
+        private void OnColorPanelSizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            // A hue set before layout, or a new panel size, moves the marker to the hue's offset.
+            SetPosition(Degree);
         }
 
         #endregion

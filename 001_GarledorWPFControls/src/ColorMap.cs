@@ -222,6 +222,9 @@ namespace Garledor.WPF.Controls
 
         public ColorMap()
         {
+            // A separate instance per control, which also runs the changed callback and so
+            // subscribes to it. The default in the metadata would be one object shared by every map.
+            SelectedColor = new NotifiedColor(255, 255, 255);
             SizeChanged += OnSizeChanged;
         }
 
@@ -293,11 +296,14 @@ namespace Garledor.WPF.Controls
         }
 
         /// <summary>
-        /// The alpha of the existing selection is kept, because the map only produces RGB. Requires
-        /// imageBorder, so this is only reached after the template is applied.
+        /// The alpha of the existing selection is kept, because the map only produces RGB. Before
+        /// the template is applied there is no map to read, and the colour is left unchanged.
         /// </summary>
         private void UpdateColorFromPosition(Point position)
         {
+            if (imageBorder == null)
+                return;
+
             Color selectedColor = colorMapHelper.GetColor(HColor, position,
                  (int)imageBorder.ActualWidth, (int)imageBorder.ActualHeight);
             selectedColor.A = SelectedColor.A;

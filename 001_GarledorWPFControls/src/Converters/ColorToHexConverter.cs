@@ -57,9 +57,9 @@ namespace Garledor.WPF.Controls.Converters
                 b = hex.Substring(6, 2);
             }
 
-            // This is the result when parsing fails: opaque black, with no error reported to the
-            // binding.
-            Color c2 = Color.FromArgb(0xFF, 0, 0, 0);
+            // This is the result when parsing fails: no value, which the binding reports as invalid
+            // input instead of overwriting the colour.
+            object c2 = System.Windows.DependencyProperty.UnsetValue;
 
             try
             {
