@@ -59,6 +59,7 @@ namespace Radian
 		private Path[] m_Paths;
 		private int m_PrevSelected = -1;
 		private bool m_OptionsVisible;
+		private DragDropEffects m_DragEffects;
 		private ISliceLogic m_Logic;
 
 		public static DependencyProperty AngleProperty = DependencyProperty.Register("Angle", typeof(double), typeof(Slice));
@@ -334,6 +335,8 @@ namespace Radian
 				}
 			}
 
+			// Kept for DragOver, which would otherwise allow every effect the source offers
+			m_DragEffects = e.Effects;
 			DropTargetHelper.DragEnter(Window.GetWindow(this), e.Data, e.GetPosition(this), e.Effects);
 			e.Handled = true;
 		}
@@ -369,6 +372,7 @@ namespace Radian
 
 		private void Grid_DragOver(object sender, DragEventArgs e)
 		{
+			e.Effects = m_DragEffects;
 			DropTargetHelper.DragOver(e.GetPosition(this), e.Effects);
 		}
 		#endregion
@@ -632,6 +636,7 @@ namespace Radian
 				LeaveWidget(m_PrevSelected);
 				m_Paths[m_PrevSelected].Stroke = (Brush)FindResource("BrushUnselected");
 				m_Paths[m_PrevSelected].StrokeThickness = 1;
+				m_PrevSelected = -1;
 			}
 		}
 

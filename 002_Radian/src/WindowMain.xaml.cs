@@ -23,6 +23,7 @@ namespace Radian
         private readonly String s_ConfigFile;
         private System.Windows.Forms.Timer m_TimerTooltip;
         private System.Windows.Forms.NotifyIcon m_NotifyIcon;
+        private System.Windows.Forms.MenuItem m_ItemTrigger;
         private Dictionary<Slice, Thickness> m_ToolTipLocations;
         private Slice[] m_Slices;
 
@@ -172,8 +173,15 @@ namespace Radian
         private void SetIcon(string res)
         {
             BitmapImage image = (BitmapImage)FindResource(res);
-            System.Drawing.Bitmap bitmap = Icons.ConvertImage(image);
-            m_NotifyIcon.Icon = System.Drawing.Icon.FromHandle(bitmap.GetHicon());
+            using (System.Drawing.Bitmap bitmap = Icons.ConvertImage(image))
+            {
+                // The icon keeps its own copy, so the handle and the replaced icon are freed here
+                IntPtr handle = bitmap.GetHicon();
+                System.Drawing.Icon old = m_NotifyIcon.Icon;
+                m_NotifyIcon.Icon = (System.Drawing.Icon)System.Drawing.Icon.FromHandle(handle).Clone();
+                Icons.DestroyIcon(handle);
+                if (old != null) old.Dispose();
+            }
         }
 
         private void InitializeNotifyIcon()
@@ -183,6 +191,7 @@ namespace Radian
             MenuItem itemTrigger = new System.Windows.Forms.MenuItem("Disable Trigger");
             itemTrigger.Checked = false;
             itemTrigger.Click += ItemTrigger_Click;
+            m_ItemTrigger = itemTrigger;
 
             MenuItem itemOpen = new System.Windows.Forms.MenuItem("Open Design Mode");
             itemOpen.Click += ItemOpen_Click;
@@ -390,7 +399,7 @@ namespace Radian
                 HideWindow();
                 tipPanel.Visibility = Visibility.Hidden;
 
-                m_Loader.RaiseEvents = true;
+                m_Loader.RaiseEvents = !m_ItemTrigger.Checked;
 
                 Settings.Instance.FreshInstall = false;
                 SaveSettings();

@@ -86,7 +86,7 @@ namespace Radian.Slices
                 // Assigning through the indexer raises OnWidgetUpdated for each filled tile.
                 this[index] = item;
                 ++index;
-                if (index > SliceBase.c_NumWidgets)
+                if (index >= SliceBase.c_NumWidgets)
                     break;
             }
 
