@@ -224,7 +224,8 @@ namespace Garledor.WPF.Controls
         {
             // A separate instance per control, which also runs the changed callback and so
             // subscribes to it. The default in the metadata would be one object shared by every map.
-            SelectedColor = new NotifiedColor(255, 255, 255);
+            // SetCurrentValue leaves a value from a template or a binding in force over it.
+            SetCurrentValue(SelectedColorProperty, new NotifiedColor(255, 255, 255));
             SizeChanged += OnSizeChanged;
         }
 
