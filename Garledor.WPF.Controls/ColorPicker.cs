@@ -45,10 +45,10 @@ namespace Garledor.WPF.Controls
 
         private static void OnInitialColorChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
-            var colorBar = o as ColorPicker;
-            if (colorBar != null)
+            var colorPicker = o as ColorPicker;
+            if (colorPicker != null)
             {
-                colorBar.OnInitialColorChanged((Color)e.OldValue, (Color)e.NewValue);
+                colorPicker.OnInitialColorChanged((Color)e.OldValue, (Color)e.NewValue);
             }
         }
 

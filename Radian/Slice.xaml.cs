@@ -25,7 +25,7 @@ namespace Radian
 	/// </summary>
 	public partial class Slice : UserControl
 	{
-		#region ENUMS
+		#region CLASSES
 		public class WidgetSelectedEventArgs : EventArgs
 		{
 			public IWidget Widget;
@@ -513,8 +513,8 @@ namespace Radian
 			// Set the grid background colors
 			foreach (Grid grid in m_Grids)
 			{
-				Path g = (Path)grid.Children[0];
-				RadialGradientBrush brush = (RadialGradientBrush)g.Fill;
+				Path path = (Path)grid.Children[0];
+				RadialGradientBrush brush = (RadialGradientBrush)path.Fill;
 				brush.GradientStops[2].Color = color;
 			}
 
@@ -530,8 +530,7 @@ namespace Radian
 		{
 			if (opposite)
 			{
-				var c = Color;
-				color = Color.FromArgb(c.A, (byte)~Color.R, (byte)~Color.G, (byte)~Color.B);
+				color = Color.FromArgb(Color.A, (byte)~Color.R, (byte)~Color.G, (byte)~Color.B);
 			}
 
 			// Set the circle background color
@@ -586,8 +585,8 @@ namespace Radian
 				}
 
 				// Use the fallback logic
-				ISliceLogic lgc = SliceList.GetInstance(Index, "Custom");
-				SetLogic(lgc, true);
+				ISliceLogic fallback = SliceList.GetInstance(Index, "Custom");
+				SetLogic(fallback, true);
 			}
 			
 		}
@@ -657,8 +656,7 @@ namespace Radian
 		{
 			DeselectCurrent();
 			m_Paths[gridIndex].Stroke = (Brush)FindResource("BrushSelection");
-			var c = Color;
-			var color = Color.FromArgb(c.A, (byte)~Color.R, (byte)~Color.G, (byte)~Color.B);
+			var color = Color.FromArgb(Color.A, (byte)~Color.R, (byte)~Color.G, (byte)~Color.B);
 			((LinearGradientBrush) m_Paths[gridIndex].Stroke).GradientStops[0].Color = ((color.R + color.G + color.B) / 3 >= 128) ? Color.FromArgb(200, 0, 0, 0) : Color.FromArgb(200, 255, 255, 255);
 			((LinearGradientBrush) m_Paths[gridIndex].Stroke).GradientStops[1].Color = color;
 			m_Paths[gridIndex].StrokeThickness = 5;

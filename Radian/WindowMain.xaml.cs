@@ -20,7 +20,7 @@ namespace Radian
 {
     public partial class WindowMain : Window
     {
-        private readonly String s_ConfigFile;
+        private readonly String m_ConfigFile;
         private System.Windows.Forms.Timer m_TimerTooltip;
         private System.Windows.Forms.NotifyIcon m_NotifyIcon;
         private System.Windows.Forms.MenuItem m_ItemTrigger;
@@ -45,7 +45,7 @@ namespace Radian
             Dispatcher.UnhandledException += Dispatcher_UnhandledException;
 
 
-            s_ConfigFile = System.IO.Path.Combine(
+            m_ConfigFile = System.IO.Path.Combine(
                 System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), "Radian"),
                 "Radian.cfg");
 
@@ -65,7 +65,7 @@ namespace Radian
 
         private void LoadSettings()
         {
-            Settings.Instance = Settings.Instance.BinaryDeserialize<Settings>(s_ConfigFile);
+            Settings.Instance = Settings.Instance.BinaryDeserialize<Settings>(m_ConfigFile);
             Radian.Slices.SliceList.LoadActiveSlices(Settings.Instance.Slices);
 
             for (int i = 0; i < m_Slices.Length; i++)
@@ -84,8 +84,8 @@ namespace Radian
             Settings.Instance.Slices = Radian.Slices.SliceList.GetActiveSlices();
             Settings.Instance.SliceColors = new List<Slice>(m_Slices).ConvertAll(slice => slice.Color.ToString()).ToArray();
 
-            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(s_ConfigFile));
-            Settings.Instance.BinarySerialize(s_ConfigFile);
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(m_ConfigFile));
+            Settings.Instance.BinarySerialize(m_ConfigFile);
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)

@@ -40,7 +40,7 @@ namespace Garledor.WPF.Controls.Converters
 
             // Six digits are read as RRGGBB with opaque alpha, and eight as AARRGGBB. Any other
             // length leaves r, g and b empty, so parsing fails.
-            string aTmp = "FF";             // The default value of "AA" when the input string doesn't contains it (ex.: "RRGGBB").
+            string a = "FF";             // The default value of "AA" when the input string doesn't contains it (ex.: "RRGGBB").
 
 
             if (hex.Length == 6)
@@ -51,7 +51,7 @@ namespace Garledor.WPF.Controls.Converters
             }
             else if (hex.Length == 8)
             {
-                aTmp = hex.Substring(0, 2);
+                a = hex.Substring(0, 2);
                 r = hex.Substring(2, 2);
                 g = hex.Substring(4, 2);
                 b = hex.Substring(6, 2);
@@ -59,19 +59,19 @@ namespace Garledor.WPF.Controls.Converters
 
             // This is the result when parsing fails: no value, which the binding reports as invalid
             // input instead of overwriting the colour.
-            object c2 = System.Windows.DependencyProperty.UnsetValue;
+            object color = System.Windows.DependencyProperty.UnsetValue;
 
             try
             {
-                int valueA = int.Parse(aTmp, System.Globalization.NumberStyles.HexNumber);
+                int valueA = int.Parse(a, System.Globalization.NumberStyles.HexNumber);
                 int valueR = int.Parse(r, System.Globalization.NumberStyles.HexNumber);
                 int valueG = int.Parse(g, System.Globalization.NumberStyles.HexNumber);
                 int valueB = int.Parse(b, System.Globalization.NumberStyles.HexNumber);
-                c2 = Color.FromArgb((byte)valueA, (byte)valueR, (byte)valueG, (byte)valueB);
+                color = Color.FromArgb((byte)valueA, (byte)valueR, (byte)valueG, (byte)valueB);
             }
             catch { }
 
-            return c2;
+            return color;
 
         }
     }

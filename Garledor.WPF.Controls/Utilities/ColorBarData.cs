@@ -43,7 +43,7 @@ namespace Garledor.WPF.Controls.Utilities
             {
                 // Stops are spread evenly over 0..1, 60 degrees apart. For example, stop 3 (cyan)
                 // sits at 0.5, which is 180 degrees.
-                var gStop = new GradientStop(colors[i], (double)i / (double)(colors.Length - 1));
+                var gStop = new GradientStop(colors[i], (double)i / (colors.Length - 1));
                 gradientBrush.GradientStops.Add(gStop);
             }
             return gradientBrush;
@@ -57,7 +57,7 @@ namespace Garledor.WPF.Controls.Utilities
 
             for (int i = 0; i < colors.Length; i++)
             {
-                var gStop = new GradientStop(colors[i], (double)i / (double)(colors.Length - 1));
+                var gStop = new GradientStop(colors[i], (double)i / (colors.Length - 1));
                 gradientBrush.GradientStops.Add(gStop);
             }
             return gradientBrush;

@@ -42,7 +42,7 @@ namespace Garledor.WPF.Controls.Utilities
                 {
                     y++;
                     x = -1;
-                    double yRate = (double)y / (double)height;
+                    double yRate = (double)y / height;
 
                     sColor.R = (byte)(255 + yRate * (255 * -1));
                     sColor.G = (byte)(255 + yRate * (255 * -1));
@@ -55,7 +55,7 @@ namespace Garledor.WPF.Controls.Utilities
                 x++;
                 // x/width never reaches 1, so the last column is slightly short of the full row
                 // colour.
-                double xRate = (double)x / (double)width;
+                double xRate = (double)x / width;
 
                 pixels[i] = (byte)(sColor.R + xRate * (hwColor.R - sColor.R));
                 pixels[i + 1] = (byte)(sColor.G + xRate * (hwColor.G - sColor.G));

@@ -90,9 +90,9 @@ namespace Radian.Slices
         /// </summary>
         public static void Switch(int slice1, int slice2, int index1, int index2)
         {
-            var logicObject = SliceList.GetActiveLogic(slice1)[index1];
+            var widget = SliceList.GetActiveLogic(slice1)[index1];
             SliceList.GetActiveLogic(slice1)[index1] = SliceList.GetActiveLogic(slice2)[index2];
-            SliceList.GetActiveLogic(slice2)[index2] = logicObject;
+            SliceList.GetActiveLogic(slice2)[index2] = widget;
         }
 
         #endregion
